@@ -39,12 +39,12 @@ public static class Program
         config.AddComponent<SFXControllerScript>();
 
         GameObject ballSpot = new GameObject("BallSpot");
-        ballSpot.transform.position = new Vector3(0f, 0.3f, 0f);
+        ballSpot.transform.position = new Vector3(0f, 0.4f, 0f);
         ballSpot.AddComponent<BallSpotScript>();
-        for (int i = 0; i < 3; ++i)
+        for (int i = 0; i < 5; ++i)
         {
             GameObject pinSpot = new GameObject("PinSpot" + (i + 1));
-            pinSpot.transform.position = new Vector3(i - 1f, 0f, 9f);
+            pinSpot.transform.position = new Vector3(i - 2f, 0f, 9f);
             pinSpot.AddComponent<PinSpotScript>().pinSpotNumber = i;
         }
 
@@ -58,20 +58,20 @@ public static class Program
 
         GameObject alley = new GameObject("Alley");
         alley.transform.position = new Vector3(0f, -0.5f, 5f);
-        alley.transform.localScale = new Vector3(4f, 1f, 14f);
+        alley.transform.localScale = new Vector3(6f, 1f, 14f);
         alley.AddComponent<BoxCollider>();
         alley.AddComponent<Renderer>().sharedMaterial = new Material("alley1");
 
-        GameObject pinCube = Prefab("PinCube", 0.5f, new Material("pin1"));
+        GameObject pinCube = Prefab("PinCube", 0.4f, new Material("pin1"));
         pinCube.AddComponent<BoxCollider>();
         pinCube.AddComponent<PinCubeScript>();
-        GameObject debris = Prefab("Debris", 0.5f / 3f, null);
+        GameObject debris = Prefab("Debris", 0.4f / 3f, null);
         debris.AddComponent<BoxCollider>();
 
         GameObject game = new GameObject("Game");
         GameSceneScript scene = game.AddComponent<GameSceneScript>();
         game.AddComponent<SwipeDetectionScript>();
-        scene.failHeight = 1.0f;
+        scene.failHeight = 1.2f;
         scene.gameOverSound = new AudioClip("gameOver");
         scene.throwSound = new AudioClip("throw");
         scene.ballHitPinsSound = new[] { new AudioClip("hitPins1"), new AudioClip("hitPins2") };
@@ -81,7 +81,7 @@ public static class Program
         scene.pinCubePool = Pool("PinCubePool", pinCube, 20);
         scene.ballPools = Enumerable.Range(1, 8).Select(i =>
         {
-            GameObject ball = Prefab("Ball" + i, 0.6f, new Material("ball" + i));
+            GameObject ball = Prefab("Ball" + i, 0.8f, new Material("ball" + i));
             ball.AddComponent<SphereCollider>();
             ball.AddComponent<BallScript>();
             return Pool("BallPool" + i, ball, 3);

@@ -173,7 +173,7 @@ public class GameTests
         Program.Wait(1.8f);
         Assert.True(game.Score() >= 1);
         Assert.Single(AudioSource.played, sound => sound.StartsWith("hitPins"));
-        Assert.Contains(Cubes(game), cube => cube.transform.localScale.x < 0.49f);
+        Assert.Contains(Cubes(game), cube => cube.transform.localScale.x < game.pinCubePool.objectPrefab.transform.localScale.x);
         Program.Wait(1.3f);
         Assert.Equal(3 - game.Score(), Cubes(game).Count);
         Program.Wait(2.5f);
