@@ -82,6 +82,7 @@ namespace UnityEngine
             }
 
             List<Collider> colliders = Colliders();
+            Rigidbody[] bodies = colliders.Select(c => c.GetComponent<Rigidbody>()).ToArray();
             HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
             for (int pass = 0; pass < 4; ++pass)
             {
@@ -90,7 +91,7 @@ namespace UnityEngine
                     for (int j = i + 1; j < colliders.Count; ++j)
                     {
                         Collider a = colliders[i], b = colliders[j];
-                        Rigidbody ra = a.GetComponent<Rigidbody>(), rb = b.GetComponent<Rigidbody>();
+                        Rigidbody ra = bodies[i], rb = bodies[j];
                         bool ma = Moves(ra), mb = Moves(rb);
                         Vector3 n;
                         float depth;
