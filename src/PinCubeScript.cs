@@ -142,9 +142,8 @@ public class PinCubeScript : MonoBehaviour {
                         newDebris.transform.position = startPos + transform.TransformDirection(new Vector3(x * (transform.localScale.x / 3.0f), y * (transform.localScale.y / 3.0f), z * (transform.localScale.z / 3.0f)));
                         newDebris.transform.rotation = transform.rotation;
                         Vector3 force = rot * (debrisVelocity + new Vector3(UnityEngine.Random.Range(-debrisVariance.x, debrisVariance.x), UnityEngine.Random.Range(-debrisVariance.y, debrisVariance.y), UnityEngine.Random.Range(-debrisVariance.z, debrisVariance.z)));
-                        // Applying the impulse slightly off-centre, opposite to the push, also
-                        // makes each piece spin.
-                        Vector3 forcePosition = -force.normalized / 5.0f;
+                        // The impulse is applied just beside the piece, on the side opposite to the push.
+                        Vector3 forcePosition = newDebris.transform.position - force.normalized / 5.0f;
 
 
                         newDebris.GetComponent<Rigidbody>().AddForceAtPosition(force, forcePosition, ForceMode.Impulse);

@@ -20,6 +20,7 @@ namespace UnityEngine
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
         {
             velocity += force / mass;
+            angularVelocity += Vector3.Cross(position - transform.position, force) / mass;
         }
     }
 

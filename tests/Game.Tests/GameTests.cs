@@ -208,6 +208,7 @@ public class GameTests
         List<GameObject> debris = game.debrisPool.GetAllActiveObjectsList();
         Assert.True(debris.Count >= 27);
         Assert.Contains(debris, piece => piece.GetComponent<Rigidbody>().velocity.magnitude > 0.1f);
+        Assert.All(debris, piece => Assert.True(piece.GetComponent<Rigidbody>().angularVelocity.magnitude < 1f));
 
         game.SetState(State.Intro);
         Assert.Equal(1f, Time.timeScale);
