@@ -29,13 +29,13 @@ public class UIViewport : MonoBehaviour
         {
             if (topLeft.gameObject.activeInHierarchy)
             {
-                Vector3 pot = sourceCamera.WorldToScreenPoint(topLeft.position);
-                Vector3 bor = sourceCamera.WorldToScreenPoint(bottomRight.position);
+                Vector3 topLeftOnScreen = sourceCamera.WorldToScreenPoint(topLeft.position);
+                Vector3 bottomRightOnScreen = sourceCamera.WorldToScreenPoint(bottomRight.position);
 
                 // Viewport coordinates are 0..1 with y measured from the bottom. So bottomRight
-                // gives the rect's y, and its height is pot.y - bor.y.
-                Rect rect = new Rect(pot.x / Screen.width, bor.y / Screen.height,
-                    (bor.x - pot.x) / Screen.width, (pot.y - bor.y) / Screen.height);
+                // gives the rect's y, and its height is topLeftOnScreen.y - bottomRightOnScreen.y.
+                Rect rect = new Rect(topLeftOnScreen.x / Screen.width, bottomRightOnScreen.y / Screen.height,
+                    (bottomRightOnScreen.x - topLeftOnScreen.x) / Screen.width, (topLeftOnScreen.y - bottomRightOnScreen.y) / Screen.height);
                 // Size scales with the viewport height. A rect half the screen tall gets half of
                 // fullSize.
                 float size = fullSize * rect.height;
